@@ -1,0 +1,183 @@
+using UnityEngine;
+using SimpleJSON;
+
+public class MainMenuLanguageControl : MonoBehaviour {
+	string assetString;
+	public UILabel lblEnterName;
+	public UILabel lblEnterNameGo;
+	public UILabel lblGarage;
+	public UILabel lblPlay;
+	public UILabel lblGame;
+	public UILabel lblStore;
+	public UILabel lblBuy;
+	public UILabel lblGem;
+	public UILabel lblSettings;
+	public UILabel lblStart;
+	public UILabel lblTopSpeed;
+	public UILabel lblAcceleration;
+	public UILabel lblGrip;
+	public UILabel lblWatchAd;
+	public UILabel lblCoinGarage;
+	public UILabel lblPrev;
+	public UILabel lblNext;
+	public UILabel lblBackGarage;
+	public UILabel lblStoreGarage;
+	public UILabel lblCoinBuy;
+	public UILabel lblGemBuy;
+	public UILabel lblLanguage;
+	public UILabel lblNameSettings;
+	public UILabel lblSound;
+	public UILabel lblGrapghic;
+	public UILabel lblSettingsBack;
+	public UILabel lblRemoveAds;
+	public UILabel lblGem1;
+	public UILabel lblGem2;
+	public UILabel lblGem3;
+	public UILabel lblGem4;
+	public UILabel lblGem5;
+	public UILabel lblBuy1;
+	public UILabel lblBuy2;
+	public UILabel lblBuy3;
+	public UILabel lblBuy4;
+	public UILabel lblBuy5;
+	public UILabel lblBuy6;
+	public UILabel lblRestore;
+	public UILabel lblStoreBack;
+	public UILabel lblMultiplayer;
+	public UILabel lbl4Player;
+	public UILabel lblFreeDrive;
+	public UILabel lblBackStart;
+	public UILabel lblLoading;
+	public UILabel lblTopName;
+	public UILabel lblTopCoin;
+	public UILabel lblTopGem;
+	public UILabel lblTopLevel;
+	public UILabel lblControlButton;
+	public UILabel lblHill;
+	public UILabel lblCity;
+	public static bool runAgain;
+
+	GameObject trFlag;
+
+	// Use this for initialization
+	void Start () {
+		trFlag = GameObject.Find ("trFlag");
+		trFlag.SetActive (false);
+		assetString = PlayerPrefs.GetString ("assetString");
+		if (assetString == "Turkish")
+			trFlag.SetActive (true);
+		TextAsset textAsset = (TextAsset)Resources.Load (assetString,typeof(TextAsset));
+		if (PlayerPrefs.GetInt ("isFirstTimeLang1") != 1) {
+			lblEnterName.text = "" + JSON.Parse (textAsset.text) ["enteryourname"];
+			PlayerPrefs.SetInt ("isFirstTimeLang1",1);
+		}
+		lblEnterNameGo.text = "" + JSON.Parse (textAsset.text) ["go"];
+		lblGarage.text = "" + JSON.Parse (textAsset.text) ["garage"];
+		lblPlay.text = "" + JSON.Parse (textAsset.text) ["play"];
+		lblGame.text = "" + JSON.Parse (textAsset.text) ["game"];
+		lblStore.text = "" + JSON.Parse (textAsset.text) ["store"];
+		lblBuy.text = "" + JSON.Parse (textAsset.text) ["buy"];
+		lblGem.text = "" + JSON.Parse (textAsset.text) ["gem"];
+		lblSettings.text = "" + JSON.Parse (textAsset.text) ["settings"];
+		lblStart.text = "" + JSON.Parse (textAsset.text) ["start"];
+		lblTopSpeed.text = "" + JSON.Parse (textAsset.text) ["top_speed"];
+		lblAcceleration.text = "" + JSON.Parse (textAsset.text) ["acceleration"];
+		lblGrip.text = "" + JSON.Parse (textAsset.text) ["grip"];
+		lblWatchAd.text = "" + JSON.Parse (textAsset.text) ["watch_ad"];
+		lblCoinGarage.text = "" + JSON.Parse (textAsset.text) ["coin"];
+		lblCoinBuy.text = "" + JSON.Parse (textAsset.text) ["coin"];
+		lblGemBuy.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+		lblPrev.text = "" + JSON.Parse (textAsset.text) ["prev"];
+		lblNext.text = "" + JSON.Parse (textAsset.text) ["next"];
+		lblBackGarage.text = "" + JSON.Parse (textAsset.text) ["back"];
+		lblStoreGarage.text = "" + JSON.Parse (textAsset.text) ["store"];
+		lblLanguage.text = "" + JSON.Parse (textAsset.text) ["language"];
+		lblNameSettings.text = "" + JSON.Parse (textAsset.text) ["name"];
+		lblSound.text = "" + JSON.Parse (textAsset.text) ["sound"];
+		lblGrapghic.text = "" + JSON.Parse (textAsset.text) ["graphic"];
+		lblSettingsBack.text = "" + JSON.Parse (textAsset.text) ["back"];
+		lblRemoveAds.text = "" + JSON.Parse (textAsset.text) ["remove_ads"];
+		lblGem1.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+		lblGem2.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+		lblGem3.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+		lblGem4.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+		lblGem5.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+		lblBuy1.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+		lblBuy2.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+		lblBuy3.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+		lblBuy4.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+		lblBuy5.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+		lblBuy6.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+		lblRestore.text = "" + JSON.Parse (textAsset.text) ["restore"];
+		lblStoreBack.text = "" + JSON.Parse (textAsset.text) ["back"];
+		lblMultiplayer.text = "" + JSON.Parse (textAsset.text) ["multiplayer"];
+		lbl4Player.text = "" + JSON.Parse (textAsset.text) ["4_players"];
+		lblFreeDrive.text = "" + JSON.Parse (textAsset.text) ["freedrive"];
+		lblBackStart.text = "" + JSON.Parse (textAsset.text) ["back"];
+		lblLoading.text = "" + JSON.Parse (textAsset.text) ["loading"];
+		lblTopName.text = "" + JSON.Parse (textAsset.text) ["name"];
+		lblTopCoin.text = "" + JSON.Parse (textAsset.text) ["coin"];
+		lblTopGem.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+		lblTopLevel.text = "" + JSON.Parse (textAsset.text) ["level"];
+		lblCity.text = "" + JSON.Parse (textAsset.text) ["city"];
+		lblHill.text = "" + JSON.Parse (textAsset.text) ["hill"];
+		lblControlButton.text = "" + JSON.Parse (textAsset.text) ["control"];
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (runAgain) {
+			assetString = PlayerPrefs.GetString ("assetString");
+			TextAsset textAsset = (TextAsset)Resources.Load (assetString,typeof(TextAsset));
+			lblEnterNameGo.text = "" + JSON.Parse (textAsset.text) ["go"];
+			lblGarage.text = "" + JSON.Parse (textAsset.text) ["garage"];
+			lblPlay.text = "" + JSON.Parse (textAsset.text) ["play"];
+			lblGame.text = "" + JSON.Parse (textAsset.text) ["game"];
+			lblStore.text = "" + JSON.Parse (textAsset.text) ["store"];
+			lblBuy.text = "" + JSON.Parse (textAsset.text) ["buy"];
+			lblGem.text = "" + JSON.Parse (textAsset.text) ["gem"];
+			lblSettings.text = "" + JSON.Parse (textAsset.text) ["settings"];
+			lblStart.text = "" + JSON.Parse (textAsset.text) ["start"];
+			lblTopSpeed.text = "" + JSON.Parse (textAsset.text) ["top_speed"];
+			lblAcceleration.text = "" + JSON.Parse (textAsset.text) ["acceleration"];
+			lblGrip.text = "" + JSON.Parse (textAsset.text) ["grip"];
+			lblWatchAd.text = "" + JSON.Parse (textAsset.text) ["watch_ad"];
+			lblCoinGarage.text = "" + JSON.Parse (textAsset.text) ["coin"];
+			lblCoinBuy.text = "" + JSON.Parse (textAsset.text) ["coin"];
+			lblGemBuy.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+			lblPrev.text = "" + JSON.Parse (textAsset.text) ["prev"];
+			lblNext.text = "" + JSON.Parse (textAsset.text) ["next"];
+			lblBackGarage.text = "" + JSON.Parse (textAsset.text) ["back"];
+			lblStoreGarage.text = "" + JSON.Parse (textAsset.text) ["store"];
+			lblLanguage.text = "" + JSON.Parse (textAsset.text) ["language"];
+			lblNameSettings.text = "" + JSON.Parse (textAsset.text) ["name"];
+			lblSound.text = "" + JSON.Parse (textAsset.text) ["sound"];
+			lblGrapghic.text = "" + JSON.Parse (textAsset.text) ["graphic"];
+			lblSettingsBack.text = "" + JSON.Parse (textAsset.text) ["back"];
+			lblRemoveAds.text = "" + JSON.Parse (textAsset.text) ["remove_ads"];
+			lblGem1.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+			lblGem2.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+			lblGem3.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+			lblGem4.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+			lblGem5.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+			lblBuy1.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+			lblBuy2.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+			lblBuy3.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+			lblBuy4.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+			lblBuy5.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+			lblBuy6.text = "" + JSON.Parse (textAsset.text) ["buy_now"];
+			lblRestore.text = "" + JSON.Parse (textAsset.text) ["restore"];
+			lblStoreBack.text = "" + JSON.Parse (textAsset.text) ["back"];
+			lblMultiplayer.text = "" + JSON.Parse (textAsset.text) ["multiplayer"];
+			lbl4Player.text = "" + JSON.Parse (textAsset.text) ["4_players"];
+			lblFreeDrive.text = "" + JSON.Parse (textAsset.text) ["freedrive"];
+			lblBackStart.text = "" + JSON.Parse (textAsset.text) ["back"];
+			lblLoading.text = "" + JSON.Parse (textAsset.text) ["loading"];
+			lblTopName.text = "" + JSON.Parse (textAsset.text) ["name"];
+			lblTopCoin.text = "" + JSON.Parse (textAsset.text) ["coin"];
+			lblTopGem.text = "" + JSON.Parse (textAsset.text) ["gem_garage"];
+			lblTopLevel.text = "" + JSON.Parse (textAsset.text) ["level"];
+			runAgain = false;
+		}
+	}
+}
