@@ -126,10 +126,11 @@ public static class Program {
 		t.duration = duration;
 	}
 
-	// the public fields left empty get their own objects, named after the field, under the parent
+	// the public fields left empty get their own objects, named after the field, under the parent; Unity's strings are never null
 	static void Wire (Component c, Transform parent = null) {
 		foreach (var f in c.GetType ().GetFields ().Where (f => !f.IsStatic && f.GetValue (c) == null)) {
-			if (f.FieldType == typeof (AudioClip)) f.SetValue (c, new AudioClip { name = f.Name });
+			if (f.FieldType == typeof (string)) f.SetValue (c, "");
+			else if (f.FieldType == typeof (AudioClip)) f.SetValue (c, new AudioClip { name = f.Name });
 			else if (f.FieldType == typeof (GameObject)) f.SetValue (c, Make (parent, f.Name));
 			else if (f.FieldType.IsSubclassOf (typeof (Component))) f.SetValue (c, Make (parent, f.Name, f.FieldType).GetComponents<Component> ().Last ());
 		}

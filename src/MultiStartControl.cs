@@ -811,6 +811,7 @@ public class MultiStartControl : Photon.MonoBehaviour
 
     private void OnApplicationQuit()
     {
+        if (!gameObject.GetComponent<PhotonView>().isMine) return;
         int total = PlayerPrefs.GetInt("totalCoin");
         int penaltiCoin = 2500;
         if (total >= 2500)
