@@ -15,6 +15,7 @@ public abstract class Game {
 		PlayerPrefs.DeleteAll ();
 		Input.acceleration = Vector3.zero;
 		Program.mobile = true;
+		RCC_Settings.Instance = new RCC_Settings ();
 		Restart ();
 	}
 
