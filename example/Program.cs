@@ -83,7 +83,7 @@ public static class Program {
 		return true;
 	}
 
-	static GameObject Obj (string name) {
+	public static GameObject Obj (string name) {
 		return Engine.objects.FirstOrDefault (g => g.name == name && g.activeInHierarchy) ?? Engine.objects.FirstOrDefault (g => g.name == name) ?? throw new Exception ("no object named " + name);
 	}
 

@@ -35,7 +35,7 @@ public abstract class Game {
 		foreach (var name in others) Play ("join " + name);
 	}
 
-	protected static GameObject Obj (string name) { return Engine.objects.First (g => g.name == name); }
+	protected static GameObject Obj (string name) { return Program.Obj (name); }
 	protected static T Get<T> (string name) { return Obj (name).GetComponent<T> (); }
 	protected static string Text (string name) { return Get<UILabel> (name).text; }
 	protected static float Alpha (string name) { return Get<TweenAlpha> (name).value; }
