@@ -30,12 +30,14 @@ public static class Program {
 	// one command a line; each is followed by a frame
 	public static bool Run (string line) {
 		var a = line.Trim ().Split (' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		// the commands that take only a name take the rest of the line, as in "show Main Camera"
+		var n = line.Split (' ', 2, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 		try {
 			switch (a.Length == 0 ? "" : a [0]) {
 			case "": break;
-			case "click": Obj (a [1]).SendMessage ("OnClick"); break;
-			case "press": Obj (a [1]).SendMessage ("OnPress", true); break;
-			case "release": Obj (a [1]).SendMessage ("OnPress", false); break;
+			case "click": Obj (n [1]).SendMessage ("OnClick"); break;
+			case "press": Obj (n [1]).SendMessage ("OnPress", true); break;
+			case "release": Obj (n [1]).SendMessage ("OnPress", false); break;
 			case "type": Obj (a [1]).GetComponent<UIInput> ().value = a.Length > 2 ? a [2] : ""; break;
 			case "choose":
 				var list = Obj (a [1]).GetComponent<UIPopupList> ();
@@ -51,25 +53,25 @@ public static class Program {
 			case "axis": Input.axes [a [1]] = float.Parse (a [2]); break;
 			case "tilt": Input.acceleration = new Vector3 (float.Parse (a [1]), 0, 0); break;
 			case "wait": Engine.Wait (float.Parse (a [1])); break;
-			case "show": Show (Obj (a [1])); break;
+			case "show": Show (Obj (n [1])); break;
 			case "prefs": foreach (var p in PlayerPrefs.all) Console.WriteLine (p.Key + " = " + p.Value); break;
 			case "quit": Engine.Broadcast ("OnApplicationQuit"); return false;
 			case "join":
-				var car = PhotonNetwork.Join (a [1], CarPrefab);
+				var car = PhotonNetwork.Join (n [1], CarPrefab);
 				if (!car) break;
 				int number = GameObject.FindGameObjectsWithTag ("MultiPlayer").Length;
 				car.transform.position = GameObject.Find ("spawn" + number).transform.position;
-				PhotonNetwork.Receive (a [1], "SetName", true, a [1], number);
+				PhotonNetwork.Receive (n [1], "SetName", true, n [1], number);
 				break;
-			case "leave": PhotonNetwork.Leave (a [1]); break;
+			case "leave": PhotonNetwork.Leave (n [1]); break;
 			case "rpc":
 				var his = Obj (a [1]).transform;
 				var rpc = typeof (MultiStartControl).GetMethod (a [2], BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) ?? throw new Exception ("no RPC " + a [2]);
 				var args = rpc.GetParameters ().Where (p => p.ParameterType != typeof (PhotonMessageInfo)).Select (p => p.ParameterType == typeof (Vector3) ? (object)his.position : his.rotation);
 				PhotonNetwork.Receive (a [1], a [2], false, args.ToArray ());
 				break;
-			case "enter": MyCar ().SendMessage ("OnTriggerEnter", Obj (a [1]).GetComponent<Collider> ()); break;
-			case "exit": MyCar ().SendMessage ("OnTriggerExit", Obj (a [1]).GetComponent<Collider> ()); break;
+			case "enter": MyCar ().SendMessage ("OnTriggerEnter", Obj (n [1]).GetComponent<Collider> ()); break;
+			case "exit": MyCar ().SendMessage ("OnTriggerExit", Obj (n [1]).GetComponent<Collider> ()); break;
 			case "send":
 				var m = a [2].Split (' ');
 				Obj (a [1]).SendMessage (m [0], m.Length > 1 ? int.Parse (m [1]) : null);
@@ -213,7 +215,8 @@ public static class Program {
 		Make ("LoadingBG");
 		Tween (Make ("SkillBlind"), 1f, 0f, 1f, 3f);
 		Make ("FINISHLINE");
-		foreach (var name in new [] { "Bonus", "FiNISHTRIGGER", "STARTTRIGGER", "GAMEOVERTRIGGER", "WrongCheck" }) {
+		// three bonus boxes along the track
+		foreach (var name in new [] { "Bonus", "Bonus", "Bonus", "FiNISHTRIGGER", "STARTTRIGGER", "GAMEOVERTRIGGER", "WrongCheck" }) {
 			var trigger = Make (name, typeof (BoxCollider));
 			trigger.GetComponent<BoxCollider> ().isTrigger = true;
 			trigger.tag = name == "Bonus" || name == "WrongCheck" ? name : "Untagged";
