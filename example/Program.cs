@@ -86,7 +86,7 @@ public static class Program {
 	}
 
 	public static GameObject Obj (string name) {
-		return Engine.objects.FirstOrDefault (g => g.name == name && g.activeInHierarchy) ?? Engine.objects.FirstOrDefault (g => g.name == name) ?? throw new Exception ("no object named " + name);
+		return GameObject.Find (name) ?? Engine.objects.FirstOrDefault (g => g.name == name) ?? throw new Exception ("no object named " + name);
 	}
 
 	public static GameObject MyCar () {
