@@ -194,9 +194,9 @@ public class KeyInputControllerPhoton : MonoBehaviour
 
 						if (Input.acceleration.x < 0) {
 							leftInput = 0;
-							rightInput = Input.acceleration.x + Input.acceleration.x + Input.acceleration.x /2;
+							rightInput = -(Input.acceleration.x + Input.acceleration.x + Input.acceleration.x /2);
 						} else if (Input.acceleration.x > 0) {
-							leftInput = -(Input.acceleration.x + Input.acceleration.x + Input.acceleration.x /2);
+							leftInput = Input.acceleration.x + Input.acceleration.x + Input.acceleration.x /2;
 							rightInput = 0;
 						} else {
 							rightInput = 0;
@@ -239,7 +239,7 @@ public class KeyInputControllerPhoton : MonoBehaviour
 			}
 
 		if (RCC_Settings.Instance.useAccelerometerForSteering)
-			gyroInput = Input.acceleration.x * RCC_Settings.Instance.gyroSensitivity;
+			gyroInput = Input.acceleration.x * RCC_Settings.Instance.gyroSensitivity * (reverseNow ? -1 : 1);
 		else
 			gyroInput = 0;
 

@@ -78,13 +78,17 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R4_TiltAndKeys_ReachTheCar () {
+	public void R4_TiltAndKeys_ReachTheCar_TiltReversedWhileReverseControlIsOn () {
 		PlayerPrefs.SetInt ("useAccelerometer", 1);
-		Race ();
+		Race ("Bob");
 		Assert.False (Obj ("btnLeft").activeSelf);
 		Play ("tilt 0.2");
 		Assert.Equal (0.5f, Mine<RCC_CarControllerV3> ().steerInput, 3);
+		Play ("rpc Bob ReverseControl", "wait 0.1");
+		Assert.Equal (-0.5f, Mine<RCC_CarControllerV3> ().steerInput, 3);
 		Play ("send Ann ChangeController 1");
+		Assert.Equal (-1f, Mine<RCC_CarControllerV3> ().steerInput, 3);
+		Play ("wait 3");
 		Assert.Equal (1f, Mine<RCC_CarControllerV3> ().steerInput, 3);
 
 		Program.mobile = false;
