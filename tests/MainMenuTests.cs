@@ -6,7 +6,7 @@ using Xunit;
 
 public class MainMenuTests : Game {
 	[Fact]
-	public void M1_FirstStartIsEnglish_LaterStartsShowWhatWasSaved () {
+	public void FirstStartIsEnglish_LaterStartsShowWhatWasSaved () {
 		Assert.Equal ("English", PlayerPrefs.GetString ("assetString"));
 		Assert.Equal ("Enter your name", Text ("lblEnterName"));
 		Assert.Equal ("ultra", Menu.lblGraphic.text);
@@ -26,7 +26,7 @@ public class MainMenuTests : Game {
 	}
 
 	[Fact]
-	public void M2_EnterName_SavedAndShown_EmptyBecomesNoName () {
+	public void EnterName_SavedAndShown_EmptyBecomesNoName () {
 		Play ("type inputName Ann", "click btnEnterName", "wait 1");
 		Assert.Equal ("Ann", PlayerPrefs.GetString ("playerName"));
 		Assert.Equal ("Ann", Menu.lblBarName.text);
@@ -39,7 +39,7 @@ public class MainMenuTests : Game {
 	}
 
 	[Fact]
-	public void M3_Sections_CameraMoves_MusicQuieterInGarage_SettingsSaveName () {
+	public void Sections_CameraMoves_MusicQuieterInGarage_SettingsSaveName () {
 		Play ("click btnEnterName", "wait 1", "click btnGarage", "wait 2");
 		Assert.Equal ((1f, 0f), (Alpha ("garageSection"), Alpha ("mainMenuSection")));
 		Assert.True ((Menu.cam.transform.position - Menu.camPos2.transform.position).magnitude < 1f);
@@ -58,7 +58,7 @@ public class MainMenuTests : Game {
 	}
 
 	[Fact]
-	public void M4_Settings_GraphicCycles_SoundAndControlToggle () {
+	public void Settings_GraphicCycles_SoundAndControlToggle () {
 		var seen = Enumerable.Range (0, 4).Select (i => { Play ("click btnGraphic"); return Menu.lblGraphic.text + Pref ("graphic") + QualitySettings.GetQualityLevel (); });
 		Assert.Equal (new [] { "low00", "mid11", "high22", "ultra33" }, seen);
 
@@ -74,7 +74,7 @@ public class MainMenuTests : Game {
 	}
 
 	[Fact]
-	public void M5_Language_SavedAndEveryLabelWrittenAgain () {
+	public void Language_SavedAndEveryLabelWrittenAgain () {
 		Play ("choose languageList TURKCE");
 		Assert.Equal ("Turkish", PlayerPrefs.GetString ("assetString"));
 		Assert.Equal (("Garaj", "TURKCE"), (Text ("lblGarage"), Menu.lblLanguageSelected.text));
@@ -93,7 +93,7 @@ public class MainMenuTests : Game {
 	}
 
 	[Fact]
-	public void M6_Social_PaysOnce_LabelsTurn () {
+	public void Social_PaysOnce_LabelsTurn () {
 		Play ("click btnFacebook", "click btnFacebook", "click btnTwitter", "click btnTwitter");
 		Assert.Equal (8500, Pref ("totalCoin"));
 		Assert.Equal (("Like", "Share"), (Menu.lblFace.text, Menu.lblTwit.text));
@@ -102,7 +102,7 @@ public class MainMenuTests : Game {
 	}
 
 	[Fact]
-	public void M7_DailyReward () {
+	public void DailyReward () {
 		Play ("click btnDaily");
 		Assert.Equal (3250, Pref ("totalCoin"));
 		Assert.Contains ("sound: moneySound", Log);
@@ -111,14 +111,14 @@ public class MainMenuTests : Game {
 	}
 
 	[Fact]
-	public void M8_RewardedAdPays1500 () {
+	public void RewardedAdPays1500 () {
 		Play ("click btnWatchAd");
 		Assert.Contains ("ad: rewarded video shown", Log);
 		Assert.Equal (1500, Pref ("totalCoin"));
 	}
 
 	[Fact]
-	public void M9_Store_UnpaidGrantsNothing_PaidGrants_RestoreGivesRemoveAdsBack () {
+	public void Store_UnpaidGrantsNothing_PaidGrants_RestoreGivesRemoveAdsBack () {
 		Play ("click btnStore25", "click btnStoreAd", "click btnRestore");
 		Assert.Contains ("billing: 25gem refused, unpaid", Log);
 		Assert.Equal ((0, 0), (Pref ("totalGem"), Pref ("noAds")));
@@ -137,7 +137,7 @@ public class MainMenuTests : Game {
 	}
 
 	[Fact]
-	public void M10_Garage_BuysTheCarOnShowOnce_WhenAffordable () {
+	public void Garage_BuysTheCarOnShowOnce_WhenAffordable () {
 		PlayerPrefs.SetInt ("totalCoin", 30000);
 		PlayerPrefs.SetInt ("totalGem", 39);
 		Play ("click btnBuyGem");
@@ -150,7 +150,7 @@ public class MainMenuTests : Game {
 	}
 
 	[Fact]
-	public void M11_Play_LoadingScreen_AdEveryOtherLoad_ThenTheLevel () {
+	public void Play_LoadingScreen_AdEveryOtherLoad_ThenTheLevel () {
 		Play ("click btnQuickPlayy");
 		Assert.True (Menu.loadingBG.activeSelf);
 		Play ("wait 4.1");
@@ -173,7 +173,7 @@ public class MainMenuTests : Game {
 	}
 
 	[Fact]
-	public void M12_BackFromRace_PenaltyAdGarage_ReconnectReloads () {
+	public void BackFromRace_PenaltyAdGarage_ReconnectReloads () {
 		Race ();
 		PlayerPrefs.SetInt ("totalCoin", 3000);
 		Play ("click btnReconnect", "wait 0.1");

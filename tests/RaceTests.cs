@@ -8,7 +8,7 @@ public class RaceTests : Game {
 	static MultiStartControl Me { get { return Mine<MultiStartControl> (); } }
 
 	[Fact]
-	public void R1_Join_MyCarAtSpawnWithMyName_RoomClosesAtFour () {
+	public void Join_MyCarAtSpawnWithMyName_RoomClosesAtFour () {
 		Race ();
 		Assert.Equal ("Ann", Car.name);
 		Assert.Equal (Obj ("spawn1").transform.position, Car.transform.position);
@@ -27,7 +27,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R2_OneWhoLeaves_HisRPCsRemoved_HisCarTakenOverByAI () {
+	public void OneWhoLeaves_HisRPCsRemoved_HisCarTakenOverByAI () {
 		Race ("Bob");
 		Assert.Equal ("Bob", Text ("lblName2"));
 		Play ("leave Bob", "wait 0.1");
@@ -40,7 +40,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R3_Countdown_HeldAtSpawnLastFiveSeconds_ThenControlsOpen () {
+	public void Countdown_HeldAtSpawnLastFiveSeconds_ThenControlsOpen () {
 		Race ("Bob", "Cid", "Dan");
 		Play ("wait 5");
 		Assert.Equal ("game is starting in 10", Text ("lblWaiting"));
@@ -60,7 +60,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R4_Buttons_ReachTheCar_ReversedWhileReverseControlIsOn () {
+	public void Buttons_ReachTheCar_ReversedWhileReverseControlIsOn () {
 		Race ("Bob");
 		var car = Mine<RCC_CarControllerV3> ();
 		Play ("press btnThrottle", "press btnLeft");
@@ -78,7 +78,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R4_TiltAndKeys_ReachTheCar_TiltReversedWhileReverseControlIsOn () {
+	public void TiltAndKeys_ReachTheCar_TiltReversedWhileReverseControlIsOn () {
 		PlayerPrefs.SetInt ("useAccelerometer", 1);
 		Race ("Bob");
 		Assert.False (Obj ("btnLeft").activeSelf);
@@ -101,7 +101,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R5_BonusPickup_OneOfSevenWithItsIcon_TurretForShootfire () {
+	public void BonusPickup_OneOfSevenWithItsIcon_TurretForShootfire () {
 		var icons = new System.Collections.Generic.Dictionary<string, string> {
 			{ "blind", "Blind Ico" }, { "engineFail", "Magnet Ico" }, { "speed", "Speed Ico" }, { "icemine", "Mine Ico" },
 			{ "shootfire", "Shoot Ico" }, { "reversecontrol", "Reverse Ico" }, { "sidewinder", "Rocket Ico" } };
@@ -119,7 +119,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R6_BonusUse_SentToTheOthers_ShownInTheFeed () {
+	public void BonusUse_SentToTheOthers_ShownInTheFeed () {
 		Race ();
 		var uses = new [] {
 			("blind", "SkillBlind sent to Others", "Use Blind Ico"), ("engineFail", "SkillEngineFail sent to Others", "Use Magnet Ico"),
@@ -143,7 +143,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R6_SpeedBlur_EndsAfterItsTime () {
+	public void SpeedBlur_EndsAfterItsTime () {
 		Race ();
 		Me.bonus = "speed";
 		Play ("key e");
@@ -153,7 +153,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R7_BeingHit_TheOthersSkillsArrive_HitsPushTheCar () {
+	public void BeingHit_TheOthersSkillsArrive_HitsPushTheCar () {
 		Race ("Bob");
 		var forces = Mine<Rigidbody> ().forces;
 		Play ("rpc Bob SkillBlind");
@@ -180,7 +180,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R8_Finish_Winner_PaidAndLevelsUp () {
+	public void Finish_Winner_PaidAndLevelsUp () {
 		PlayerPrefs.SetInt ("playerLevel", 2);
 		Race ("Bob", "Cid", "Dan");
 		Play ("wait 16", "enter FiNISHTRIGGER");
@@ -193,7 +193,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R8_Finish_PlacesInOrder_SecondPaidLess () {
+	public void Finish_PlacesInOrder_SecondPaidLess () {
 		PlayerPrefs.SetInt ("playerLevel", 2);
 		Race ("Bob", "Cid", "Dan");
 		Play ("wait 16", "rpc Cid Finished", "enter FiNISHTRIGGER");
@@ -203,7 +203,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R9_GameOver_BackToTheMainMenuAfterTwoSeconds () {
+	public void GameOver_BackToTheMainMenuAfterTwoSeconds () {
 		Race ();
 		Play ("enter GAMEOVERTRIGGER");
 		Assert.True (Get<UISprite> ("GameOver").enabled && Get<UISprite> ("GameOverIcon").enabled);
@@ -214,7 +214,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R10_LeavingAWrongWayCheckMakesItSolid () {
+	public void LeavingAWrongWayCheckMakesItSolid () {
 		Race ();
 		Play ("exit WrongCheck", "exit STARTTRIGGER");
 		Assert.False (Get<BoxCollider> ("WrongCheck").isTrigger);
@@ -222,7 +222,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R11_QuittingCosts2500Coins_Once () {
+	public void QuittingCosts2500Coins_Once () {
 		Race ("Bob", "Cid", "Dan");
 		PlayerPrefs.SetInt ("totalCoin", 6000);
 		Play ("quit");
@@ -233,7 +233,7 @@ public class RaceTests : Game {
 	}
 
 	[Fact]
-	public void R12_MapPiecesAppearInStages () {
+	public void MapPiecesAppearInStages () {
 		Race ();
 		var meshes = UnityEngine.Object.FindObjectOfType<MeshOptimizeControl> ();
 		var groups = new [] { meshes.meshGroud1, meshes.meshGroud2, meshes.meshGroud3, meshes.meshGroud4, meshes.meshGroud5 };
