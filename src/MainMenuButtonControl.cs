@@ -84,9 +84,9 @@ public class MainMenuButtonControl : MonoBehaviour {
 			}
 
 			int coin = PlayerPrefs.GetInt ("totalCoin");
-			int plus = 2500;
-			if (coin >= 2500) {
-				PlayerPrefs.SetInt ("totalCoin", coin - plus);
+			int penaltyCoin = 2500;
+			if (coin >= penaltyCoin) {
+				PlayerPrefs.SetInt ("totalCoin", coin - penaltyCoin);
 			} else {
 				PlayerPrefs.SetInt ("totalCoin", 0);
 			}

@@ -575,32 +575,32 @@ public class MultiStartControl : Photon.MonoBehaviour
             }
             if (RoomConnectControl.finishedCars == 1)
             {
-                int gemeGet = Random.Range(0, 2);
-                if (gemeGet == 1)
+                int gemRoll = Random.Range(0, 2);
+                if (gemRoll == 1)
                 {
                     earnedGem = Random.Range(6, 10);
                 }
             }
             if (RoomConnectControl.finishedCars == 2)
             {
-                int gemeGet = Random.Range(0, 4);
-                if (gemeGet == 1)
+                int gemRoll = Random.Range(0, 4);
+                if (gemRoll == 1)
                 {
                     earnedGem = Random.Range(3, 6);
                 }
             }
             if (RoomConnectControl.finishedCars == 3)
             {
-                int gemeGet = Random.Range(0, 7);
-                if (gemeGet == 1)
+                int gemRoll = Random.Range(0, 7);
+                if (gemRoll == 1)
                 {
                     earnedGem = Random.Range(1, 3);
                 }
             }
             if (RoomConnectControl.finishedCars == 4)
             {
-                int gemeGet = Random.Range(0, 10);
-                if (gemeGet == 1)
+                int gemRoll = Random.Range(0, 10);
+                if (gemRoll == 1)
                 {
                     earnedGem = 1;
                 }
@@ -813,10 +813,10 @@ public class MultiStartControl : Photon.MonoBehaviour
     {
         if (!gameObject.GetComponent<PhotonView>().isMine) return;
         int total = PlayerPrefs.GetInt("totalCoin");
-        int penaltiCoin = 2500;
-        if (total >= 2500)
+        int penaltyCoin = 2500;
+        if (total >= penaltyCoin)
         {
-            PlayerPrefs.SetInt("totalCoin", total - penaltiCoin);
+            PlayerPrefs.SetInt("totalCoin", total - penaltyCoin);
         }
         else
         {
