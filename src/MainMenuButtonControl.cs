@@ -141,7 +141,7 @@ public class MainMenuButtonControl : MonoBehaviour {
 		}
 
 		if (gameObject.name == "btnHill") {
-			MenuControl.freeRidePressed2 = true;
+			MenuControl.hillClimbPressed = true;
 		}
 
 		if (gameObject.name == "btnDaily") {

@@ -53,7 +53,7 @@ public class MenuControl : MonoBehaviour {
 	public static bool soundPressed = false;
 	public static bool storeFromGarage = false;
 	public static bool freeRidePressed = false;
-	public static bool freeRidePressed2 = false;
+	public static bool hillClimbPressed = false;
 	public static bool controlPressed = false;
 	public static bool quickPlayPressed = false;
 
@@ -139,7 +139,7 @@ public class MenuControl : MonoBehaviour {
 			PlayerPrefs.SetInt("isFirstTime",1);
 
 		}else{
-			inputName.value = ""+PlayerPrefs.GetString("playerName");
+			inputName.value = PlayerPrefs.GetString("playerName");
 		}
 		
 	
@@ -195,14 +195,13 @@ public class MenuControl : MonoBehaviour {
 		if(nameGoPressed){
 
 			if(inputName.value.Length <= 0){
-				int temp = Random.Range(10,1000);
-				PlayerPrefs.SetString("playerName","NoName"+temp);
-				lblBarName.text = ""+PlayerPrefs.GetString("playerName");
-				inputNameSettings.value = ""+PlayerPrefs.GetString("playerName");
+				PlayerPrefs.SetString("playerName","NoName"+Random.Range(10,1000));
+				lblBarName.text = PlayerPrefs.GetString("playerName");
+				inputNameSettings.value = PlayerPrefs.GetString("playerName");
 			}else{
 				PlayerPrefs.SetString("playerName",""+inputName.value);
-				lblBarName.text = ""+PlayerPrefs.GetString("playerName");
-				inputNameSettings.value = ""+PlayerPrefs.GetString("playerName");
+				lblBarName.text = PlayerPrefs.GetString("playerName");
+				inputNameSettings.value = PlayerPrefs.GetString("playerName");
 			}
 
 			
@@ -274,14 +273,13 @@ public class MenuControl : MonoBehaviour {
 
 
 			if(inputNameSettings.value.Length <= 0){
-				int temp = Random.Range(10,1000);
-				PlayerPrefs.SetString("playerName","NoName"+temp);
+				PlayerPrefs.SetString("playerName","NoName"+Random.Range(10,1000));
 				PlayerPrefs.SetString("playerName",""+inputName.value);
-				lblBarName.text = ""+PlayerPrefs.GetString("playerName");
-				inputNameSettings.value = ""+PlayerPrefs.GetString("playerName");
+				lblBarName.text = PlayerPrefs.GetString("playerName");
+				inputNameSettings.value = PlayerPrefs.GetString("playerName");
 			}else{
 				PlayerPrefs.SetString("playerName",""+inputNameSettings.value);
-				lblBarName.text = ""+PlayerPrefs.GetString("playerName");
+				lblBarName.text = PlayerPrefs.GetString("playerName");
 			}
 			
 			backFromSettingsPressed = false;
@@ -328,10 +326,10 @@ public class MenuControl : MonoBehaviour {
 		}
 
 		// on start a hill climb mode button pressed
-		if(freeRidePressed2){
+		if(hillClimbPressed){
 			loadingBG.SetActive(true);
 			StartCoroutine(LoadLevel("HillClimb",3f));
-			freeRidePressed2 = false;
+			hillClimbPressed = false;
 		}
 		
 		
